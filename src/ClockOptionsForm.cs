@@ -517,6 +517,20 @@ namespace StickyNotes {
             return yPath;
         }
 
+        // Takes off the step that ends at lastPoint: one point for a line, three for a Bezier segment.
+        private GraphicsPath hu(GraphicsPath path, PointF lastPoint) {
+            List<PointF> points = new List<PointF>(path.PathPoints);
+            List<byte> types = new List<byte>(path.PathTypes);
+            int end = points.LastIndexOf(lastPoint);
+            int start = Math.Max(0, end - ((types[end] & 7) == 3 ? 2 : 0));
+            points.RemoveRange(start, end - start + 1);
+            types.RemoveRange(start, end - start + 1);
+            if (points.Count < 2) {
+                return null;
+            }
+            return new GraphicsPath(points.ToArray(), types.ToArray());
+        }
+
         private void toolStripButtonGrid_Click(object sender, EventArgs e) {
             if (isGridVisible) {
                 isGridVisible = false;

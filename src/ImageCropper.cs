@@ -44,5 +44,26 @@ namespace StickyNotes
             }
             return null;
         }
+
+        private static System.Drawing.Point[] FindContentBounds(Bitmap image, System.Drawing.Color background)
+        {
+            int left = image.Width, top = image.Height, right = -1, bottom = -1;
+            for (int y = 0; y < image.Height; y++)
+            {
+                for (int x = 0; x < image.Width; x++)
+                {
+                    System.Drawing.Color pixel = image.GetPixel(x, y);
+                    if (pixel.A == background.A && (pixel.R <= (background.R * 1.1) && pixel.R >= (background.R * 0.9) && (pixel.G <= (background.G * 1.1) && pixel.G >= (background.G * 0.9) && (pixel.B <= (background.B * 1.1) && pixel.B >= (background.B * 0.9)))))
+                        continue;
+                    left = System.Math.Min(left, x);
+                    top = System.Math.Min(top, y);
+                    right = System.Math.Max(right, x);
+                    bottom = System.Math.Max(bottom, y);
+                }
+            }
+            if (right < 0)
+                return new System.Drawing.Point[] { new System.Drawing.Point(0, 0), new System.Drawing.Point(image.Width - 1, image.Height - 1) };
+            return new System.Drawing.Point[] { new System.Drawing.Point(left, top), new System.Drawing.Point(right, bottom) };
+        }
     }
 }

@@ -805,7 +805,7 @@ namespace StickyNotes
                 int maxId = store.MaxID;
                 if (maxId == 0)
                 {
-                    NoteRecord record = new NoteRecord("0", "", "", "", dateNow.Value.ToShortDateString(), false);
+                    NoteRecord record = new NoteRecord((maxId + 1).ToString(), "", "", "", dateNow.Value.ToShortDateString(), false);
                     bs1.Add(record);
                 }
                 else
