@@ -292,7 +292,8 @@ namespace StickyNotes
             toolStripTextBox1.TextChanged += new EventHandler(ToolStripTextBox1_TextChanged);
             cb_chose.SelectedValueChanged += new EventHandler(Cb_chose_SelectedValueChanged);
             pb_noimg.MouseDown += new MouseEventHandler(Pb_noimg_MouseDown);
-            dataGridView1.SelectionChanged += new EventHandler(DataGridView1_SelectionChanged);
+            // Handled once the grid has moved its current cell: the handler may reload the grid.
+            dataGridView1.SelectionChanged += (s, e) => BeginInvoke(new EventHandler(DataGridView1_SelectionChanged), s, e);
         }
 
         private void InitPaths()
@@ -378,7 +379,7 @@ namespace StickyNotes
 
             if (!memoChanged && !imageEdited && !projectChanged)
             {
-                store.LoadRecordsByKeyFallback(dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
+                store.LoadRecordById(dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
                 memID = dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString();
                 currentID = memID;
                 if (int.Parse(memID) > sticky.MaxID)
@@ -475,7 +476,7 @@ namespace StickyNotes
                 imageEdited = false;
                 imageReplaced = false;
                 projectChanged = false;
-                store.LoadRecordsByKeyFallback(dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
+                store.LoadRecordById(dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
                 memID = dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells[0].Value.ToString();
                 rtb.Clear();
                 if (int.Parse(memID) > sticky.MaxID)
@@ -615,7 +616,7 @@ namespace StickyNotes
                 {
                     return;
                 }
-                store.LoadRecordsByKeyFallback(memID.ToString(), ids, images, memos, projects, dates);
+                store.LoadRecordById(memID.ToString(), ids, images, memos, projects, dates);
                 if (KeyDic.ContainsKey(int.Parse(currentID)) && KeyDic[int.Parse(currentID)] != memos[0])
                 {
                     memoChanged = true;
@@ -866,7 +867,7 @@ namespace StickyNotes
 
                 if (!memoChanged && !imageEdited && !projectChanged)
                 {
-                    store.LoadRecordsByKeyFallback(dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
+                    store.LoadRecordById(dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
                     memID = dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString();
                     currentID = memID;
                     rtb.Clear();
@@ -933,7 +934,7 @@ namespace StickyNotes
                     imageEdited = false;
                     imageReplaced = false;
                     projectChanged = false;
-                    store.LoadRecordsByKeyFallback(dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
+                    store.LoadRecordById(dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString(), ids, images, memos, projects, dates);
                     memID = dataGridView1.Rows[cell.RowIndex].Cells[0].Value.ToString();
                     rtb.Clear();
                     if (int.Parse(memID) > sticky.MaxID)
@@ -1022,7 +1023,7 @@ namespace StickyNotes
             if (sticky.MaxID + 1 != memorialID
                 || (!KeyDic2.ContainsKey(memorialID)
                     && !KeyDic.ContainsKey(memorialID)
-                    && dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[0].Value.ToString() != memorialID.ToString()))
+                    && dataGridView1.Rows[Math.Max(0, dataGridView1.CurrentCellAddress.Y)].Cells[0].Value.ToString() != memorialID.ToString()))
             {
                 pb_noimg.Image = null;
                 _UploadImgPath = "";
@@ -1232,7 +1233,7 @@ namespace StickyNotes
         {
             if (dataGridView1.Rows.Count != 0)
             {
-                int rowIndex = dataGridView1.CurrentCell.RowIndex;
+                int rowIndex = Math.Max(0, dataGridView1.CurrentCellAddress.Y);
                 currentID = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[0].Value);
                 memID = currentID;
                 rtb.Text = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[2].Value);

@@ -165,7 +165,7 @@ namespace StickyNotes
         }
 
 
-        public void LoadRecordsByKey(String Projects, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate, System.Collections.Generic.List<string> fdtid)
+        public void LoadRecordsByKey(String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
         {
             String SQL = "select * from Tb_Img where Projects = @Project order by ID desc";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
@@ -232,7 +232,7 @@ namespace StickyNotes
             }
         }
 
-        public void LoadRecordsByKeyFallback(String Projects, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate, System.Collections.Generic.List<string> fdtid)
+        public void LoadRecordsByKeyFallback(String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
         {
             String SQL = "select * from Tb_Img where Projects = @Project";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
@@ -242,6 +242,34 @@ namespace StickyNotes
                 SqlCeCommand Cmd = new SqlCeCommand(SQL, Conn);
                 Cmd.Parameters.Add("@Project", Projects);
                 Cmd.ExecuteNonQuery();
+                using (SqlCeDataReader Reader = Cmd.ExecuteReader())
+                {
+                    while (Reader.Read())
+                    {
+                        fdtpath.Add(Reader["ImagePath"].ToString());
+                        fdtcontent.Add(Reader["MemContents"].ToString());
+                        fdtprojectlist.Add(Reader["Projects"].ToString());
+                        fdtdate.Add(Reader["Date"].ToString());
+                        fdtid.Add(Reader["ID"].ToString());
+                    }
+                }
+                Conn.Close();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("아이템 불러오기 실패: " + ex.Message);
+            }
+        }
+
+        public void LoadRecordById(String id, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
+        {
+            String SQL = "select * from Tb_Img where ID = @ID";
+            SqlCeConnection Conn = new SqlCeConnection(connectionString);
+            try
+            {
+                Conn.Open();
+                SqlCeCommand Cmd = new SqlCeCommand(SQL, Conn);
+                Cmd.Parameters.Add("@ID", id);
                 using (SqlCeDataReader Reader = Cmd.ExecuteReader())
                 {
                     while (Reader.Read())
@@ -304,7 +332,7 @@ namespace StickyNotes
             }
         }
 
-        public void LoadRecordsByIdentifier(String Projects, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate, System.Collections.Generic.List<string> fdtid)
+        public void LoadRecordsByIdentifier(String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
         {
             String SQL = "select * from Tb_Img where Projects = @Project order by ID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
@@ -337,7 +365,7 @@ namespace StickyNotes
 
 
 
-        public void SearchRecords(String search, String Projects, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate, System.Collections.Generic.List<string> fdtid)
+        public void SearchRecords(String search, String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
         {
             String SQL = "select * from Tb_Img where MemContents like '%' + @MemContents + '%' and Projects = @Projects order by ID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);

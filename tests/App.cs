@@ -19,15 +19,20 @@ namespace StickyArt.Tests
         public static DialogResult Answer = DialogResult.OK;
         public static string DataHome;
 
-        public static void Run(Action<NoteForm, ClockOptionsForm> body)
+        // fresh: false starts the program again on the profile of the last run.
+        public static void Run(Action<NoteForm, ClockOptionsForm> body, bool fresh = true)
         {
-            DataHome = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "data");
-            Directory.CreateDirectory(DataHome);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+            if (fresh)
+            {
+                DataHome = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "data");
+                Directory.CreateDirectory(DataHome);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+            }
             Boxes.Clear();
             Answer = DialogResult.OK;
             ExceptionDispatchInfo error = null;
             bool ran = false;
+            List<Form> forms = new List<Form>();
             System.Threading.ThreadExceptionEventHandler onError = (sender, e) => error = error ?? ExceptionDispatchInfo.Capture(e.Exception);
             Application.ThreadException += onError;
             Timer boxes = new Timer { Interval = 50 };
@@ -44,7 +49,7 @@ namespace StickyArt.Tests
             {
                 start.Stop();
                 ran = true;
-                List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+                forms = Application.OpenForms.Cast<Form>().ToList();
                 try
                 {
                     body(forms.OfType<NoteForm>().Single(), forms.OfType<ClockOptionsForm>().Single());
@@ -54,7 +59,7 @@ namespace StickyArt.Tests
                     error = error ?? ExceptionDispatchInfo.Capture(ex);
                 }
                 Answer = DialogResult.Cancel;
-                foreach (Form form in forms)
+                foreach (Form form in forms.Where(f => !f.IsDisposed))
                 {
                     form.Close();
                 }
@@ -63,6 +68,15 @@ namespace StickyArt.Tests
             start.Start();
             typeof(NoteForm).Assembly.EntryPoint.Invoke(null, null);
             Application.ThreadException -= onError;
+            // Mono's ContextMenuStrip(IContainer) does not join the container, so the form's Dispose misses it
+            // and its finalizer fails later in the run.
+            foreach (Form form in forms)
+            {
+                foreach (FieldInfo field in form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(ContextMenuStrip)))
+                {
+                    ((ContextMenuStrip)field.GetValue(form)).Dispose();
+                }
+            }
             boxes.Dispose();
             start.Dispose();
             if (error != null)
@@ -94,10 +108,10 @@ namespace StickyArt.Tests
         }
 
         // Calls a protected On... method, as a real key or mouse event would.
-        public static void Raise(Control control, string method, EventArgs args)
+        public static void Raise(object target, string method, EventArgs args)
         {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null)
-                .Invoke(control, new object[] { args });
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null)
+                .Invoke(target, new object[] { args });
         }
     }
 }
