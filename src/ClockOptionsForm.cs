@@ -596,7 +596,9 @@ namespace StickyNotes {
             Rectangle rect = new Rectangle(0, 0, deWidth, deHeight);
             Bitmap bmp = new Bitmap(deWidth, deHeight);
             if (source != null) {
-                bmp.SetResolution(source.HorizontalResolution, source.VerticalResolution);
+                // A bitmap made under Mono's libgdiplus has no resolution (0 dpi), which SetResolution refuses.
+                if (source.HorizontalResolution > 0)
+                    bmp.SetResolution(source.HorizontalResolution, source.VerticalResolution);
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     g.CompositingMode = CompositingMode.SourceCopy;
                     g.CompositingQuality = CompositingQuality.HighQuality;
@@ -793,6 +795,7 @@ namespace StickyNotes {
 
                 mainGraphics = pictureBoxMain.CreateGraphics();
                 mainGraphics.DrawImage(mainImage, new Point(0, 0));
+                mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
                 return;
             }
 
@@ -809,6 +812,7 @@ namespace StickyNotes {
 
                         mainGraphics = pictureBoxMain.CreateGraphics();
                         mainGraphics.DrawImage(mainImage, new Point(0, 0));
+                        mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
                     }
                 }
             }

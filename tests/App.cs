@@ -18,6 +18,7 @@ namespace StickyArt.Tests
         public static readonly List<string> Boxes = new List<string>();
         public static DialogResult Answer = DialogResult.OK;
         public static string DataHome;
+        public static string FileName; // what a user types into the next file dialog
 
         // fresh: false starts the program again on the profile of the last run.
         public static void Run(Action<NoteForm, ClockOptionsForm> body, bool fresh = true)
@@ -35,6 +36,7 @@ namespace StickyArt.Tests
             List<Form> forms = new List<Form>();
             System.Threading.ThreadExceptionEventHandler onError = (sender, e) => error = error ?? ExceptionDispatchInfo.Capture(e.Exception);
             Application.ThreadException += onError;
+            HashSet<Form> answered = new HashSet<Form>();
             Timer boxes = new Timer { Interval = 50 };
             boxes.Tick += delegate
             {
@@ -42,6 +44,13 @@ namespace StickyArt.Tests
                 {
                     Boxes.Add((string)Get(box, "msgbox_text"));
                     box.DialogResult = Answer;
+                }
+                answered.RemoveWhere(dialog => !dialog.Visible);
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm" && f.Visible && answered.Add(f)).ToList())
+                {
+                    object owner = Get(dialog, "owner");
+                    Get<ComboBox>(owner, "fileNameComboBox").Text = FileName;
+                    dialog.BeginInvoke(new MethodInvoker(Get<Button>(owner, "openSaveButton").PerformClick));
                 }
             };
             Timer start = new Timer { Interval = 300 };
