@@ -1,0 +1,57 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Reflection;
+using StickyNotes;
+using Xunit;
+
+namespace StickyArt.Tests
+{
+    public class ImageRulesTests
+    {
+        [Fact]
+        public void CropImageKeepsJustWhatDiffersFromTheBackground()
+        {
+            using (Bitmap source = new Bitmap(40, 30))
+            {
+                using (Graphics g = Graphics.FromImage(source))
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Red, 10, 8, 5, 4);
+                }
+                source.SetPixel(20, 20, Color.FromArgb(128, 255, 255, 255));
+                Bitmap cropped = ImageCropper.CropImage(source);
+                Assert.Equal(new Size(11, 13), cropped.Size);
+                Assert.Equal(Color.Red.ToArgb(), cropped.GetPixel(0, 0).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), cropped.GetPixel(10, 0).ToArgb());
+            }
+            using (Bitmap plain = new Bitmap(12, 7))
+            {
+                Assert.Equal(new Size(12, 7), ImageCropper.CropImage(plain).Size);
+            }
+        }
+
+        private static GraphicsPath Undo(GraphicsPath path)
+        {
+            MethodInfo hu = typeof(ClockOptionsForm).GetMethod("hu", BindingFlags.Instance | BindingFlags.NonPublic);
+            using (ClockOptionsForm cutter = new ClockOptionsForm())
+            {
+                return (GraphicsPath)hu.Invoke(cutter, new object[] { path, path.GetLastPoint() });
+            }
+        }
+
+        [Fact]
+        public void UndoStepTakesOffTheLastLineOrBezierSegment()
+        {
+            GraphicsPath lines = new GraphicsPath();
+            lines.AddLines(new[] { new PointF(0, 0), new PointF(10, 0), new PointF(10, 10) });
+            GraphicsPath shorter = Undo(lines);
+            Assert.Equal(new[] { new PointF(0, 0), new PointF(10, 0) }, shorter.PathPoints);
+            Assert.Null(Undo(shorter));
+
+            GraphicsPath curved = new GraphicsPath();
+            curved.AddLine(0, 0, 10, 0);
+            curved.AddBezier(10, 0, 20, 0, 20, 10, 10, 10);
+            Assert.Equal(new[] { new PointF(0, 0), new PointF(10, 0) }, Undo(curved).PathPoints);
+        }
+    }
+}
