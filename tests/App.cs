@@ -116,6 +116,11 @@ namespace StickyArt.Tests
             return (T)Get(target, name);
         }
 
+        public static void Press(Form form, Keys keys)
+        {
+            Raise(form, "OnKeyDown", new KeyEventArgs(keys));
+        }
+
         // Calls a protected On... method, as a real key or mouse event would.
         public static void Raise(object target, string method, EventArgs args)
         {

@@ -29,11 +29,6 @@ namespace StickyArt.Tests
             return file;
         }
 
-        private static void Press(ClockOptionsForm cutter, Keys keys)
-        {
-            App.Raise(cutter, "OnKeyDown", new KeyEventArgs(keys));
-        }
-
         private static void Click(ClockOptionsForm cutter, string button)
         {
             App.Get<ToolStripButton>(cutter, button).PerformClick();
@@ -59,7 +54,7 @@ namespace StickyArt.Tests
         private static Bitmap PasteAndCut(ClockOptionsForm cutter, string mode)
         {
             CopyPictureFile();
-            Press(cutter, Keys.Control | Keys.V);
+            App.Press(cutter, Keys.Control | Keys.V);
             Click(cutter, mode);
             ClickPicture(cutter, Diamond);
             Click(cutter, "toolStripButtonMakeImage");
@@ -73,7 +68,7 @@ namespace StickyArt.Tests
             {
                 PictureBox main = App.Get<PictureBox>(cutter, "pictureBoxMain");
                 CopyPictureFile();
-                Press(cutter, Keys.Control | Keys.V);
+                App.Press(cutter, Keys.Control | Keys.V);
                 Size fitted = new Size(main.Width, main.Width * 300 / 400);
                 Assert.Equal(fitted, main.Image.Size);
 
@@ -161,7 +156,7 @@ namespace StickyArt.Tests
             App.Run((notes, cutter) =>
             {
                 Bitmap result = PasteAndCut(cutter, "toolStripButtonLine");
-                Press(cutter, Keys.Control | Keys.C);
+                App.Press(cutter, Keys.Control | Keys.C);
                 // Mono gives back no image from its own clipboard, so read what it holds.
                 object held = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Clipboard", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
                 Bitmap copy = (Bitmap)held.GetType().GetMethod("GetImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(held, null);
@@ -193,7 +188,7 @@ namespace StickyArt.Tests
             {
                 PictureBox main = App.Get<PictureBox>(cutter, "pictureBoxMain");
                 CopyPictureFile();
-                Press(cutter, Keys.Control | Keys.V);
+                App.Press(cutter, Keys.Control | Keys.V);
                 int width = main.Image.Width;
                 Click(cutter, "toolStripButtonDecreaseImgSize");
                 Assert.Equal(Math.Round(width * 0.95), main.Image.Width);
@@ -218,7 +213,7 @@ namespace StickyArt.Tests
             App.Run((notes, cutter) =>
             {
                 CopyPictureFile();
-                Press(cutter, Keys.Control | Keys.V);
+                App.Press(cutter, Keys.Control | Keys.V);
                 Click(cutter, "toolStripButtonMakeImage");
                 Assert.Equal(new[] { "Sticky content view should be longer than 0" }, App.Boxes);
                 Assert.Null(Result(cutter));

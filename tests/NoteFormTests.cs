@@ -79,11 +79,6 @@ namespace StickyArt.Tests
             Application.DoEvents();
         }
 
-        private static void Press(NoteForm notes, Keys keys)
-        {
-            App.Raise(notes, "OnKeyDown", new KeyEventArgs(keys));
-        }
-
         private static void Click(NoteForm notes, string button)
         {
             App.Get<Button>(notes, button).PerformClick();
@@ -105,7 +100,7 @@ namespace StickyArt.Tests
                 string file = Path.Combine(App.DataHome, "picture.png");
                 picture.Save(file);
                 Clipboard.SetData(DataFormats.FileDrop, new[] { file });
-                Press(notes, Keys.Control | Keys.V);
+                App.Press(notes, Keys.Control | Keys.V);
                 Click(notes, "btn_write");
 
                 List<string>[] garden = Notes("garden");
@@ -221,7 +216,7 @@ namespace StickyArt.Tests
             App.Run((notes, cutter) =>
             {
                 ChooseProject(notes, "garden");
-                Press(notes, Keys.Control | Keys.X);
+                App.Press(notes, Keys.Control | Keys.X);
                 Click(notes, "btn_write");
                 Assert.Equal("", Notes("garden")[1].Last());
                 Assert.False(File.Exists(ImgPath + "\\a.png"));
