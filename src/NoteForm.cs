@@ -391,7 +391,7 @@ namespace StickyNotes
                 }
                 toolStripTextBox1.Text = projects[0];
                 tabPage1.Text = toolStripTextBox1.Text;
-                if (!string.IsNullOrEmpty(images[0]))
+                if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                     _UploadImgPath = images[0];
@@ -490,7 +490,7 @@ namespace StickyNotes
                 {
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
-                    if (!string.IsNullOrEmpty(images[0]))
+                    if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
@@ -608,15 +608,13 @@ namespace StickyNotes
             {
                 return;
             }
-            store.MemID = memID;
-            store.LoadFoundId();
-            if (string.Compare(store.FOUNDID.ToString(), "1") == 1)
+            store.LoadRecordById(memID, ids, images, memos, projects, dates);
+            if (ids.Count > 0)
             {
                 if (string.Compare(memID, currentID) != 0)
                 {
                     return;
                 }
-                store.LoadRecordById(memID.ToString(), ids, images, memos, projects, dates);
                 if (KeyDic.ContainsKey(int.Parse(currentID)) && KeyDic[int.Parse(currentID)] != memos[0])
                 {
                     memoChanged = true;
@@ -880,7 +878,7 @@ namespace StickyNotes
                     }
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
-                    if (!string.IsNullOrEmpty(images[0]))
+                    if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
@@ -948,7 +946,7 @@ namespace StickyNotes
                     {
                         toolStripTextBox1.Text = projects[0];
                         tabPage1.Text = toolStripTextBox1.Text;
-                        if (!string.IsNullOrEmpty(images[0]))
+                        if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                         {
                             pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                             _UploadImgPath = images[0];
@@ -1237,7 +1235,7 @@ namespace StickyNotes
                 currentID = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[0].Value);
                 memID = currentID;
                 rtb.Text = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[2].Value);
-                if (!string.IsNullOrEmpty(CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)))
+                if (!string.IsNullOrEmpty(CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)) && File.Exists(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value));
                     _UploadImgPath = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value);

@@ -60,27 +60,27 @@ namespace StickyArt.Tests
             return App.Get<RichTextBox>(notes, "rtb").Text + "|" + App.Get<ToolStripTextBox>(notes, "toolStripTextBox1").Text + "|" + (picture == null ? "" : picture.Size.ToString());
         }
 
-        // Every note with a memo counts as unsaved (LoadFoundId's query fails), so choosing a project asks; Cancel keeps it as it is.
         private static void ChooseProject(NoteForm notes, string project)
         {
-            App.Answer = DialogResult.Cancel;
             App.Get<ComboBox>(notes, "cb_chose").SelectedItem = project;
             Application.DoEvents();
         }
 
-        private static void ClickRow(NoteForm notes, int row)
+        private static void ClickCell(NoteForm notes, int column, int row)
         {
             DataGridView grid = App.Get<DataGridView>(notes, "dataGridView1");
-            Rectangle cell = grid.GetCellDisplayRectangle(2, row, false);
-            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+            Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
             App.Raise(grid, "OnMouseDown", click);
             App.Raise(grid, "OnMouseUp", click);
             App.Raise(grid, "OnMouseClick", click);
             Application.DoEvents();
         }
 
+        // A click focuses the button first, which ends an edit in the grid.
         private static void Click(NoteForm notes, string button)
         {
+            App.Get<Button>(notes, button).Focus();
             App.Get<Button>(notes, button).PerformClick();
             Application.DoEvents();
         }
@@ -125,6 +125,7 @@ namespace StickyArt.Tests
                 Assert.Equal(new[] { "1", "3" }, GridIds(notes));
                 Assert.Equal("a|garden|{Width=30, Height=20}", Shown(notes));
             }, false);
+            Assert.Empty(App.Boxes);
         }
 
         [Fact]
@@ -135,13 +136,14 @@ namespace StickyArt.Tests
             {
                 ChooseProject(notes, "garden");
                 App.Get<RichTextBox>(notes, "rtb").Text = "a changed";
-                ClickRow(notes, 1);
+                App.Answer = DialogResult.Cancel;
+                ClickCell(notes, 2, 1);
                 Assert.Equal("c|garden|", Shown(notes));
                 Assert.Equal(new[] { "a", "c" }, Notes("garden")[2]);
 
                 App.Get<RichTextBox>(notes, "rtb").Text = "c changed";
                 App.Answer = DialogResult.OK;
-                ClickRow(notes, 0);
+                ClickCell(notes, 2, 0);
                 Assert.Contains("c changed", Notes("garden")[2]);
             }, false);
         }
@@ -162,18 +164,18 @@ namespace StickyArt.Tests
         }
 
         [Fact]
-        public void DeleteRemovesTheTickedNotes()
+        public void DeleteRemovesTheNotesTickedByAClick()
         {
             Seed("a", "garden", "", "b", "garden", "", "c", "garden", "");
             App.Run((notes, cutter) =>
             {
                 ChooseProject(notes, "garden");
-                DataGridView grid = App.Get<DataGridView>(notes, "dataGridView1");
-                grid.Rows[0].Cells[5].Value = true;
-                grid.Rows[2].Cells[5].Value = true;
+                ClickCell(notes, 5, 0);
+                ClickCell(notes, 5, 2);
                 Click(notes, "btn_delete");
                 Assert.Equal(new[] { "2" }, Notes("garden")[0]);
             }, false);
+            Assert.Empty(App.Boxes);
         }
 
         [Fact]
@@ -212,7 +214,7 @@ namespace StickyArt.Tests
         [Fact]
         public void CutThenWriteDropsThePictureAndItsFile()
         {
-            Seed("a", "garden", "a.png");
+            Seed("a", "garden", "a.png", "b", "kitchen", "");
             App.Run((notes, cutter) =>
             {
                 ChooseProject(notes, "garden");
@@ -220,6 +222,10 @@ namespace StickyArt.Tests
                 Click(notes, "btn_write");
                 Assert.Equal("", Notes("garden")[1].Last());
                 Assert.False(File.Exists(ImgPath + "\\a.png"));
+
+                ChooseProject(notes, "kitchen");
+                ChooseProject(notes, "garden");
+                Assert.Equal("a|garden|", Shown(notes));
             }, false);
         }
 

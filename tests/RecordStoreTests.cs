@@ -34,8 +34,8 @@ namespace StickyArt.Tests
                     Assert.Equal(new[] { "pic.png", "memo", "garden" }, new[] { lists[1][row], lists[2][row], lists[3][row] });
                     Assert.Equal(DateTime.Today, DateTime.Parse(lists[4][row]));
                 }
+                Assert.Empty(App.Boxes);
             });
-            Assert.Empty(App.Boxes);
         }
 
         [Fact]
