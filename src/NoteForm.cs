@@ -67,6 +67,9 @@ namespace StickyNotes
             if (disposing && components != null)
             {
                 components.Dispose();
+                // Mono's ContextMenuStrip(IContainer) doesn't join the container, so components misses these.
+                cm_popupPic.Dispose();
+                msMenu.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -18,8 +18,11 @@ namespace StickyNotes
                 store.CreateDatabase();
                 store.CreateTable();
             }
-            new ClockOptionsForm().Show();
-            Application.Run(new NoteForm());
+            using (ClockOptionsForm cutter = new ClockOptionsForm())
+            {
+                cutter.Show();
+                Application.Run(new NoteForm());
+            }
         }
     }
 }

@@ -77,15 +77,6 @@ namespace StickyArt.Tests
             start.Start();
             typeof(NoteForm).Assembly.EntryPoint.Invoke(null, null);
             Application.ThreadException -= onError;
-            // Mono's ContextMenuStrip(IContainer) does not join the container, so the form's Dispose misses it
-            // and its finalizer fails later in the run.
-            foreach (Form form in forms)
-            {
-                foreach (FieldInfo field in form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(ContextMenuStrip)))
-                {
-                    ((ContextMenuStrip)field.GetValue(form)).Dispose();
-                }
-            }
             boxes.Dispose();
             start.Dispose();
             if (error != null)
