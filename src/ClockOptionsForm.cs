@@ -517,8 +517,10 @@ namespace StickyNotes {
             return yPath;
         }
 
-        // Takes off the step that ends at lastPoint: one point for a line, three for a Bezier segment.
+        // Takes off the step that ends at lastPoint (one point for a line, three for a Bezier segment)
+        // and the clicked point that made it.
         private GraphicsPath hu(GraphicsPath path, PointF lastPoint) {
+            paintPoints.RemoveAt(paintPoints.Count - 1);
             List<PointF> points = new List<PointF>(path.PathPoints);
             List<byte> types = new List<byte>(path.PathTypes);
             int end = points.LastIndexOf(lastPoint);

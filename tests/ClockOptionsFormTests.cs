@@ -175,6 +175,11 @@ namespace StickyArt.Tests
                 GraphicsPath path = App.Get<GraphicsPath>(cutter, "drawPath");
                 Assert.Equal(new PointF[] { Diamond[0], Diamond[1], Diamond[2] }, path.PathPoints);
 
+                ClickPicture(cutter, new Point(75, 100));
+                Assert.Equal(new PointF[] { Diamond[0], Diamond[1], Diamond[2], new Point(75, 100) }, App.Get<GraphicsPath>(cutter, "drawPath").PathPoints);
+                Click(cutter, "toolStripButtonMakeImage");
+                Assert.InRange(Result(cutter).Width, 74, 78);
+
                 Click(cutter, "toolStripButtonUndoAll");
                 Assert.Equal(0, App.Get<GraphicsPath>(cutter, "drawPath").PointCount);
                 Assert.Null(Result(cutter));

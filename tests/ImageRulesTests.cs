@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 using System.Reflection;
 using StickyNotes;
 using Xunit;
@@ -30,28 +32,33 @@ namespace StickyArt.Tests
             }
         }
 
-        private static GraphicsPath Undo(GraphicsPath path)
+        // Calls hu on a form whose paintPoints hold the clicks that drew the path; hu takes off the last click too.
+        private static GraphicsPath Undo(GraphicsPath path, params Point[] clicks)
         {
             MethodInfo hu = typeof(ClockOptionsForm).GetMethod("hu", BindingFlags.Instance | BindingFlags.NonPublic);
             using (ClockOptionsForm cutter = new ClockOptionsForm())
             {
-                return (GraphicsPath)hu.Invoke(cutter, new object[] { path, path.GetLastPoint() });
+                List<Point> paintPoints = App.Get<List<Point>>(cutter, "paintPoints");
+                paintPoints.AddRange(clicks);
+                GraphicsPath left = (GraphicsPath)hu.Invoke(cutter, new object[] { path, path.GetLastPoint() });
+                Assert.Equal(clicks.Take(clicks.Length - 1), paintPoints);
+                return left;
             }
         }
 
         [Fact]
-        public void UndoStepTakesOffTheLastLineOrBezierSegment()
+        public void UndoStepTakesOffTheLastLineOrBezierSegmentAndItsClick()
         {
             GraphicsPath lines = new GraphicsPath();
             lines.AddLines(new[] { new PointF(0, 0), new PointF(10, 0), new PointF(10, 10) });
-            GraphicsPath shorter = Undo(lines);
+            GraphicsPath shorter = Undo(lines, new Point(0, 0), new Point(10, 0), new Point(10, 10));
             Assert.Equal(new[] { new PointF(0, 0), new PointF(10, 0) }, shorter.PathPoints);
-            Assert.Null(Undo(shorter));
+            Assert.Null(Undo(shorter, new Point(0, 0), new Point(10, 0)));
 
             GraphicsPath curved = new GraphicsPath();
             curved.AddLine(0, 0, 10, 0);
             curved.AddBezier(10, 0, 20, 0, 20, 10, 10, 10);
-            Assert.Equal(new[] { new PointF(0, 0), new PointF(10, 0) }, Undo(curved).PathPoints);
+            Assert.Equal(new[] { new PointF(0, 0), new PointF(10, 0) }, Undo(curved, new Point(0, 0), new Point(10, 0), new Point(10, 10)).PathPoints);
         }
     }
 }
