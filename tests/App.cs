@@ -33,7 +33,6 @@ namespace StickyArt.Tests
             Answer = DialogResult.OK;
             ExceptionDispatchInfo error = null;
             bool ran = false;
-            List<Form> forms = new List<Form>();
             System.Threading.ThreadExceptionEventHandler onError = (sender, e) => error = error ?? ExceptionDispatchInfo.Capture(e.Exception);
             Application.ThreadException += onError;
             HashSet<Form> answered = new HashSet<Form>();
@@ -58,7 +57,7 @@ namespace StickyArt.Tests
             {
                 start.Stop();
                 ran = true;
-                forms = Application.OpenForms.Cast<Form>().ToList();
+                List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
                 try
                 {
                     body(forms.OfType<NoteForm>().Single(), forms.OfType<ClockOptionsForm>().Single());

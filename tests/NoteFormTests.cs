@@ -80,8 +80,9 @@ namespace StickyArt.Tests
         // A click focuses the button first, which ends an edit in the grid.
         private static void Click(NoteForm notes, string button)
         {
-            App.Get<Button>(notes, button).Focus();
-            App.Get<Button>(notes, button).PerformClick();
+            Button clicked = App.Get<Button>(notes, button);
+            clicked.Focus();
+            clicked.PerformClick();
             Application.DoEvents();
         }
 
