@@ -57,6 +57,7 @@ namespace StickyNotes
         private bool dateChanging;
         private bool searching;
         private bool addingNew;
+        private bool selectionPending;
         string memID = "0";
         string currentID;
         string mainPath;
@@ -296,7 +297,8 @@ namespace StickyNotes
             cb_chose.SelectedValueChanged += new EventHandler(Cb_chose_SelectedValueChanged);
             pb_noimg.MouseDown += new MouseEventHandler(Pb_noimg_MouseDown);
             // Handled once the grid has moved its current cell: the handler may reload the grid.
-            dataGridView1.SelectionChanged += (s, e) => BeginInvoke(new EventHandler(DataGridView1_SelectionChanged), s, e);
+            // Mono raises CellClick before this handler runs; CellClick then leaves the row change to it, so it asks once.
+            dataGridView1.SelectionChanged += (s, e) => { selectionPending = true; BeginInvoke(new EventHandler(DataGridView1_SelectionChanged), s, e); };
         }
 
         private void InitPaths()
@@ -363,6 +365,7 @@ namespace StickyNotes
 
         private void DataGridView1_SelectionChanged(object sender, EventArgs e)
         {
+            selectionPending = false;
             if (dataGridView1.SelectedCells.Count <= 0)
             {
                 return;
@@ -852,6 +855,10 @@ namespace StickyNotes
 
         private void DataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (selectionPending)
+            {
+                return;
+            }
             List<string> ids = new List<string>();
             List<string> images = new List<string>();
             List<string> memos = new List<string>();
@@ -1155,6 +1162,8 @@ namespace StickyNotes
         private void DateNow_ValueChanged(object sender, EventArgs e)
         {
             dateChanging = true;
+            // Under Mono the deferred SelectionChanged comes after the reload below, so a pending edit is asked about here.
+            SavePendingChanges();
             this.Text = dateNow.Value.ToShortDateString() + StringDecoder.Decode("(ŉɦͯѮ");
             memorialID = 0;
             ClearGrid();
@@ -1217,6 +1226,8 @@ namespace StickyNotes
             {
                 projectFilter = true;
             }
+            // Under Mono the deferred SelectionChanged comes after the reload below, so a pending edit is asked about here.
+            SavePendingChanges();
             ClearGrid();
             dataGridView1.Refresh();
             LoadByProject(cb_chose.Text);

@@ -141,11 +141,44 @@ namespace StickyArt.Tests
                 ClickCell(notes, 2, 1);
                 Assert.Equal("c|garden|", Shown(notes));
                 Assert.Equal(new[] { "a", "c" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "1" }, App.Boxes);
 
                 App.Get<RichTextBox>(notes, "rtb").Text = "c changed";
                 App.Answer = DialogResult.OK;
                 ClickCell(notes, 2, 0);
-                Assert.Contains("c changed", Notes("garden")[2]);
+                Assert.Equal(new[] { "a", "c", "c changed" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "1", "2", "저장했습니다." }, App.Boxes);
+            }, false);
+        }
+
+        [Fact]
+        public void ChoosingAnotherProjectAsksToSaveAnEdit()
+        {
+            Seed("a", "garden", "", "b", "kitchen", "");
+            App.Run((notes, cutter) =>
+            {
+                ChooseProject(notes, "garden");
+                App.Get<RichTextBox>(notes, "rtb").Text = "a changed";
+                ChooseProject(notes, "kitchen");
+                Assert.Equal(new[] { "1", "저장했습니다." }, App.Boxes);
+                Assert.Equal(new[] { "a", "a changed" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "2" }, GridIds(notes));
+            }, false);
+        }
+
+        [Fact]
+        public void ChangingTheDateAsksToSaveAnEdit()
+        {
+            Seed("a", "garden", "");
+            App.Run((notes, cutter) =>
+            {
+                ChooseProject(notes, "garden");
+                App.Get<RichTextBox>(notes, "rtb").Text = "a changed";
+                App.Get<DateTimePicker>(notes, "dateNow").Value = DateTime.Today.AddDays(-1);
+                Application.DoEvents();
+                Assert.Equal(new[] { "1", "저장했습니다." }, App.Boxes);
+                Assert.Equal(new[] { "a", "a changed" }, Notes("garden")[2]);
+                Assert.StartsWith(DateTime.Today.AddDays(-1).ToShortDateString(), notes.Text);
             }, false);
         }
 
