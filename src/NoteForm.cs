@@ -985,6 +985,8 @@ namespace StickyNotes
             SaveRecord(memID);
             LoadGrid();
             dataGridView1.Refresh();
+            // Mono makes no row current when the grid reloads; the first row is made current so that SelectionChanged shows it.
+            dataGridView1.CurrentCell = dataGridView1.Rows[0].Cells[0];
         }
 
         private void Btn_delete_Click(object sender, EventArgs e)
@@ -1020,6 +1022,7 @@ namespace StickyNotes
                 SaveRecordQuietly(memID);
                 LoadGrid();
                 dataGridView1.Refresh();
+                dataGridView1.CurrentCell = dataGridView1.Rows[0].Cells[0];
                 memoChanged = false;
                 imageEdited = false;
                 imageReplaced = false;

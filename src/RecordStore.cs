@@ -115,7 +115,7 @@ namespace StickyNotes
 
         public void UpdateRecord(String id)
         {
-            String SQL = "INSERT INTO Tb_Img(ID,ImagePath, MemContents,Projects,Date) VALUES(@ID,@ImagePath, @MemContents,@Projects,@Date)";
+            String SQL = "UPDATE Tb_Img SET ImagePath = @ImagePath, MemContents = @MemContents, Projects = @Projects, Date = @Date WHERE ID = @ID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
             try
             {
@@ -138,7 +138,7 @@ namespace StickyNotes
 
         public void UpdateRecordQuietly(String id)
         {
-            String SQL = "INSERT INTO Tb_Img(ID,ImagePath, MemContents,Projects,Date) VALUES(@ID,@ImagePath, @MemContents,@Projects,@Date)";
+            String SQL = "UPDATE Tb_Img SET ImagePath = @ImagePath, MemContents = @MemContents, Projects = @Projects, Date = @Date WHERE ID = @ID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
             try
             {
@@ -215,7 +215,7 @@ namespace StickyNotes
 
         public void LoadFoundId()
         {
-            String SQL = "select ID from Tb_Img where MemID = @MemID";
+            String SQL = "select ID from Tb_Img where ID = @MemID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
             try
             {

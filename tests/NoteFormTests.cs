@@ -112,6 +112,12 @@ namespace StickyArt.Tests
                     Assert.Equal(new Size(20, 10), saved.Size);
                     Assert.Equal(Color.Red.ToArgb(), saved.GetPixel(3, 4).ToArgb());
                 }
+
+                // The next note after Write, written through New, is a note of its own.
+                Click(notes, "btn_newwrite");
+                App.Get<RichTextBox>(notes, "rtb").Text = "second memo";
+                Click(notes, "btn_write");
+                Assert.Equal(new[] { "first memo", "second memo" }, Notes("garden")[2]);
             });
             Assert.Contains("저장했습니다.", App.Boxes);
         }
@@ -146,7 +152,7 @@ namespace StickyArt.Tests
                 App.Get<RichTextBox>(notes, "rtb").Text = "c changed";
                 App.Answer = DialogResult.OK;
                 ClickCell(notes, 2, 0);
-                Assert.Equal(new[] { "a", "c", "c changed" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "a", "c changed" }, Notes("garden")[2]);
                 Assert.Equal(new[] { "1", "2", "저장했습니다." }, App.Boxes);
             }, false);
         }
@@ -161,7 +167,7 @@ namespace StickyArt.Tests
                 App.Get<RichTextBox>(notes, "rtb").Text = "a changed";
                 ChooseProject(notes, "kitchen");
                 Assert.Equal(new[] { "1", "저장했습니다." }, App.Boxes);
-                Assert.Equal(new[] { "a", "a changed" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "a changed" }, Notes("garden")[2]);
                 Assert.Equal(new[] { "2" }, GridIds(notes));
             }, false);
         }
@@ -177,7 +183,7 @@ namespace StickyArt.Tests
                 App.Get<DateTimePicker>(notes, "dateNow").Value = DateTime.Today.AddDays(-1);
                 Application.DoEvents();
                 Assert.Equal(new[] { "1", "저장했습니다." }, App.Boxes);
-                Assert.Equal(new[] { "a", "a changed" }, Notes("garden")[2]);
+                Assert.Equal(new[] { "a changed" }, Notes("garden")[2]);
                 Assert.StartsWith(DateTime.Today.AddDays(-1).ToShortDateString(), notes.Text);
             }, false);
         }
@@ -185,15 +191,23 @@ namespace StickyArt.Tests
         [Fact]
         public void NewNoteSavesQuietlyAndAddsABlankRowWithTheNextId()
         {
+            Seed("a", "garden", "");
             App.Run((notes, cutter) =>
             {
                 App.Get<RichTextBox>(notes, "rtb").Text = "draft";
                 Click(notes, "btn_newwrite");
                 Assert.Equal(new[] { "draft" }, Notes("")[2]);
                 DataGridViewRow blank = App.Get<DataGridView>(notes, "dataGridView1").Rows.Cast<DataGridViewRow>().Last();
-                Assert.Equal("2", blank.Cells[0].Value);
+                Assert.Equal("3", blank.Cells[0].Value);
                 Assert.Equal("", blank.Cells[2].Value);
-            });
+
+                // A stored note that was edited is saved in its own row.
+                ChooseProject(notes, "garden");
+                App.Get<RichTextBox>(notes, "rtb").Text = "a changed";
+                Click(notes, "btn_newwrite");
+                Assert.Equal(new[] { "a changed" }, Notes("garden")[2]);
+                Assert.Equal("|garden|", Shown(notes));
+            }, false);
             Assert.DoesNotContain("저장했습니다.", App.Boxes);
         }
 
