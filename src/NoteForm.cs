@@ -352,10 +352,11 @@ namespace StickyNotes
         {
             try
             {
-                Image image = Image.FromFile(path);
-                Graphics.FromImage(image);
-                ImageFormat format = image.RawFormat;
-                return true;
+                using (Image image = Image.FromFile(path))
+                {
+                    ImageFormat format = image.RawFormat;
+                    return true;
+                }
             }
             catch (Exception)
             {
@@ -678,7 +679,7 @@ namespace StickyNotes
                 _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmss") + StringDecoder.Decode("*šɯͱ");
                 if (File.Exists(imgPath + "\\" + _UploadImgPath))
                 {
-                    _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmss") + StringDecoder.Decode("*šɯͱ");
+                    _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmssfff") + StringDecoder.Decode("*šɯͱ");
                 }
                 _cbb.Save(imgPath + "\\" + _UploadImgPath);
             }
@@ -748,7 +749,7 @@ namespace StickyNotes
                 _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmss") + StringDecoder.Decode("*šɯͱ");
                 if (File.Exists(imgPath + "\\" + _UploadImgPath))
                 {
-                    _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmss") + StringDecoder.Decode("*šɯͱ");
+                    _UploadImgPath = StringDecoder.Decode("lũɢͥѤ") + DateTime.Now.ToString("yyyyMMddHHmmssfff") + StringDecoder.Decode("*šɯͱ");
                 }
                 _cbb.Save(imgPath + "\\" + _UploadImgPath);
             }
