@@ -399,6 +399,11 @@ namespace StickyNotes {
             // Process open file dialog box results 
             switch (result) {
                 case DialogResult.OK:
+                    if (!IsImageFile(openFileDialog1.FileName)) {
+                        MessageBox.Show("The file is not an image.", "Invalid operation", MessageBoxButtons.OK,
+                            MessageBoxIcon.Warning);
+                        break;
+                    }
                     rotationCount = 0;
                     rotatedImage = null;
                     ClearAll();
@@ -661,6 +666,7 @@ namespace StickyNotes {
             saveCanvas = new Bitmap(rect.Width, rect.Height, PixelFormat.Format32bppArgb);
 
 
+            saveImage = null;
             if (pictureBoxCopy.Image != null) {
                 saveImage = new Bitmap(pictureBoxCopy.Image);
             }
@@ -788,6 +794,8 @@ namespace StickyNotes {
         private void PasteImage() {
             IDataObject data = Clipboard.GetDataObject();
             if (Clipboard.ContainsImage()) {
+                rotationCount = 0;
+                rotatedImage = null;
                 originalImage = Clipboard.GetImage();
 
                 ResetLayout(originalImage.Width, originalImage.Height);
@@ -805,6 +813,8 @@ namespace StickyNotes {
                 string[] fileNames = (string[]) data.GetData(DataFormats.FileDrop);
                 foreach (string fileName in fileNames) {
                     if (IsImageFile(fileName)) {
+                        rotationCount = 0;
+                        rotatedImage = null;
                         originalImage = Image.FromFile(fileName);
 
                         ResetLayout(originalImage.Width, originalImage.Height);
@@ -822,10 +832,10 @@ namespace StickyNotes {
 
         private bool IsImageFile(string fileName) {
             try {
-                Image img = Image.FromFile(fileName);
-                Graphics gr = Graphics.FromImage(img);
-                ImageFormat fmt = img.RawFormat;
-                return true;
+                using (Image img = Image.FromFile(fileName)) {
+                    ImageFormat fmt = img.RawFormat;
+                    return true;
+                }
             } catch (Exception) {
                 return false;
             }
@@ -925,7 +935,8 @@ namespace StickyNotes {
         }
 
         private void toolStripTextBoxWidth_MouseLeave(object sender, EventArgs e) {
-            if (madeImageRatio != 0 && !string.IsNullOrEmpty(toolStripTextBoxWidth.Text)) {
+            int width;
+            if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxWidth.Text, out width) && width > 0) {
                 toolStripTextBoxHeight.Text = Math.Round((double) (int.Parse(toolStripTextBoxWidth.Text)/madeImageRatio)).ToString();
 
                 Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), int.Parse(toolStripTextBoxHeight.Text));
@@ -935,7 +946,8 @@ namespace StickyNotes {
         }
 
         private void toolStripTextBoxHeight_MouseLeave(object sender, EventArgs e) {
-            if (madeImageRatio != 0 && !string.IsNullOrEmpty(toolStripTextBoxHeight.Text)) {
+            int height;
+            if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxHeight.Text, out height) && height > 0) {
                 toolStripTextBoxWidth.Text = Math.Round((double) (int.Parse(toolStripTextBoxHeight.Text)*madeImageRatio)).ToString();
 
                 Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), int.Parse(toolStripTextBoxHeight.Text));

@@ -44,9 +44,10 @@ namespace StickyArt.Tests
                     Boxes.Add((string)Get(box, "msgbox_text"));
                     box.DialogResult = Answer;
                 }
-                answered.RemoveWhere(dialog => !dialog.Visible);
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm" && f.Visible && answered.Add(f)).ToList())
                 {
+                    // A file dialog shows the same form again next time, maybe before the next tick.
+                    dialog.VisibleChanged += delegate { answered.Remove(dialog); };
                     object owner = Get(dialog, "owner");
                     Get<ComboBox>(owner, "fileNameComboBox").Text = FileName;
                     dialog.BeginInvoke(new MethodInvoker(Get<Button>(owner, "openSaveButton").PerformClick));

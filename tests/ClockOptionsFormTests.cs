@@ -13,7 +13,7 @@ namespace StickyArt.Tests
     {
         private static readonly Point[] Diamond = { new Point(100, 50), new Point(150, 100), new Point(100, 150), new Point(50, 100) };
 
-        // A 400 x 300 picture, blue, saved as a file and put on the clipboard as a copied file.
+        // A 400 x 300 picture, blue with its right quarter red, saved as a file and put on the clipboard as a copied file.
         private static string CopyPictureFile()
         {
             string file = Path.Combine(App.DataHome, "source.png");
@@ -22,6 +22,7 @@ namespace StickyArt.Tests
                 using (Graphics g = Graphics.FromImage(picture))
                 {
                     g.Clear(Color.Blue);
+                    g.FillRectangle(Brushes.Red, 300, 0, 100, 300);
                 }
                 picture.Save(file);
             }
@@ -76,6 +77,12 @@ namespace StickyArt.Tests
                 App.FileName = CopyPictureFile();
                 Click(cutter, "toolStripButtonOpen");
                 Assert.Equal(fitted, main.Image.Size);
+
+                App.FileName = Path.Combine(App.DataHome, "notes.txt");
+                File.WriteAllText(App.FileName, "not a picture");
+                Click(cutter, "toolStripButtonOpen");
+                Assert.Equal(new[] { "The file is not an image." }, App.Boxes);
+                Assert.Equal(fitted, main.Image.Size);
             });
         }
 
@@ -117,6 +124,13 @@ namespace StickyArt.Tests
                 App.Raise(width, "OnMouseLeave", EventArgs.Empty);
                 Assert.Equal(new Size(made.Width * 2, made.Height * 2), Result(cutter).Size);
                 Assert.Equal((made.Height * 2).ToString(), App.Get<ToolStripTextBox>(cutter, "toolStripTextBoxHeight").Text);
+
+                foreach (string text in new[] { "abc", "0" })
+                {
+                    width.Text = text;
+                    App.Raise(width, "OnMouseLeave", EventArgs.Empty);
+                    Assert.Equal(new Size(made.Width * 2, made.Height * 2), Result(cutter).Size);
+                }
             });
         }
 
@@ -147,6 +161,12 @@ namespace StickyArt.Tests
                     Assert.Equal(Result(cutter).Size, saved.Size);
                 }
                 Assert.Equal(3, App.Boxes.Count);
+
+                Click(cutter, "toolStripButtonUndoAll");
+                File.Delete(App.FileName);
+                Click(cutter, "toolStripButtonSave");
+                Assert.Equal("There is nothing to save.", App.Boxes.Last());
+                Assert.False(File.Exists(App.FileName));
             });
         }
 
@@ -209,6 +229,12 @@ namespace StickyArt.Tests
 
                 Click(cutter, "toolStripButtonRotate");
                 Assert.True(main.Image.Height > main.Image.Width);
+
+                // A picture pasted after a rotation is resized as it is, not turned again.
+                CopyPictureFile();
+                App.Press(cutter, Keys.Control | Keys.V);
+                Click(cutter, "toolStripButtonDecreaseImgSize");
+                Assert.Equal(Color.Red.ToArgb(), ((Bitmap)main.Image).GetPixel(main.Image.Width * 7 / 8, main.Image.Height / 2).ToArgb());
             });
         }
 
