@@ -350,6 +350,7 @@ namespace StickyNotes {
                     int formHeight = Height + bottomMargin + pictureBoxMain.Bottom - formBottom;
                     if (formHeight <= screen.Bounds.Height) {
                         Height = Height + bottomMargin + pictureBoxMain.Bottom - formBottom;
+                        break;
                     }
                 }
             }
@@ -407,6 +408,9 @@ namespace StickyNotes {
                     rotationCount = 0;
                     rotatedImage = null;
                     ClearAll();
+                    if (originalImage != null) {
+                        originalImage.Dispose();
+                    }
                     originalImage = Image.FromFile(openFileDialog1.FileName);
                     openedPath = openFileDialog1.FileName;
 

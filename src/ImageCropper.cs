@@ -20,6 +20,7 @@ namespace StickyNotes
                 System.Drawing.Rectangle destRect = new System.Drawing.Rectangle(0, 0, cropped.Width, cropped.Height);
                 System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle(bounds[0].X, bounds[0].Y, width, height);
                 graphics.DrawImage(source, destRect, srcRect, System.Drawing.GraphicsUnit.Pixel);
+                graphics.Dispose();
                 return cropped;
             }
             return null;
