@@ -941,9 +941,9 @@ namespace StickyNotes {
         private void toolStripTextBoxWidth_MouseLeave(object sender, EventArgs e) {
             int width;
             if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxWidth.Text, out width) && width > 0) {
-                toolStripTextBoxHeight.Text = Math.Round((double) (int.Parse(toolStripTextBoxWidth.Text)/madeImageRatio)).ToString();
+                toolStripTextBoxHeight.Text = Math.Round((double) (width/madeImageRatio)).ToString();
 
-                Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), int.Parse(toolStripTextBoxHeight.Text));
+                Bitmap resized = StretchImage(madeImage, width, int.Parse(toolStripTextBoxHeight.Text));
                 pictureBoxCopy.Image = resized;
                 pictureBoxCopy.Size = resized.Size;
             }
@@ -952,9 +952,9 @@ namespace StickyNotes {
         private void toolStripTextBoxHeight_MouseLeave(object sender, EventArgs e) {
             int height;
             if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxHeight.Text, out height) && height > 0) {
-                toolStripTextBoxWidth.Text = Math.Round((double) (int.Parse(toolStripTextBoxHeight.Text)*madeImageRatio)).ToString();
+                toolStripTextBoxWidth.Text = Math.Round((double) (height*madeImageRatio)).ToString();
 
-                Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), int.Parse(toolStripTextBoxHeight.Text));
+                Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), height);
                 pictureBoxCopy.Image = resized;
                 pictureBoxCopy.Size = resized.Size;
             }
