@@ -419,6 +419,7 @@ namespace StickyNotes {
 
                     pictureBoxMain.Image = mainImage;
 
+                    mainGraphics?.Dispose();
                     mainGraphics = pictureBoxMain.CreateGraphics();
                     mainGraphics.DrawImage(mainImage, new Point(0, 0));
                     mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
@@ -807,6 +808,7 @@ namespace StickyNotes {
 
                 pictureBoxMain.Image = mainImage;
 
+                mainGraphics?.Dispose();
                 mainGraphics = pictureBoxMain.CreateGraphics();
                 mainGraphics.DrawImage(mainImage, new Point(0, 0));
                 mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
@@ -826,6 +828,7 @@ namespace StickyNotes {
 
                         pictureBoxMain.Image = mainImage;
 
+                        mainGraphics?.Dispose();
                         mainGraphics = pictureBoxMain.CreateGraphics();
                         mainGraphics.DrawImage(mainImage, new Point(0, 0));
                         mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
@@ -913,6 +916,7 @@ namespace StickyNotes {
                 pictureBoxMain.Image = mainImage;
                 pictureBoxMain.Size = mainImage.Size;
                 pictureBoxCopy.Size = mainImage.Size;
+                mainGraphics?.Dispose();
                 mainGraphics = pictureBoxMain.CreateGraphics();
                 mainGraphics.DrawImage(mainImage, new Point(0, 0));
                 mainRatio = (float) pictureBoxMain.Width/(float) pictureBoxMain.Height;
@@ -996,6 +1000,7 @@ namespace StickyNotes {
                     pictureBoxMain.Image = mainImage;
                     pictureBoxMain.Size = mainImage.Size;
                     pictureBoxCopy.Size = mainImage.Size;
+                    mainGraphics?.Dispose();
                     mainGraphics = pictureBoxMain.CreateGraphics();
                     mainGraphics.DrawImage(mainImage, new Point(0, 0));
                     rotatedImage = null;
@@ -1039,6 +1044,7 @@ namespace StickyNotes {
                     pictureBoxMain.Image = mainImage;
                     pictureBoxMain.Size = mainImage.Size;
                     pictureBoxCopy.Size = mainImage.Size;
+                    mainGraphics?.Dispose();
                     mainGraphics = pictureBoxMain.CreateGraphics();
                     mainGraphics.DrawImage(mainImage, new Point(0, 0));
                     rotatedImage = null;
