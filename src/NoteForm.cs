@@ -398,10 +398,12 @@ namespace StickyNotes
                 }
                 toolStripTextBox1.Text = projects[0];
                 tabPage1.Text = toolStripTextBox1.Text;
+                pb_noimg.Image?.Dispose();
                 if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                     _UploadImgPath = images[0];
+                    _cbb?.Dispose();
                     _cbb = new Bitmap(pb_noimg.Image);
                 }
                 else
@@ -497,10 +499,12 @@ namespace StickyNotes
                 {
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
+                    pb_noimg.Image?.Dispose();
                     if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
+                        _cbb?.Dispose();
                         _cbb = new Bitmap(pb_noimg.Image);
                     }
                     else
@@ -850,6 +854,7 @@ namespace StickyNotes
             imageReplaced = true;
             if (pb_noimg.Image != null)
             {
+                _cbb?.Dispose();
                 _cbb = new Bitmap(pb_noimg.Image);
             }
         }
@@ -889,10 +894,12 @@ namespace StickyNotes
                     }
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
+                    pb_noimg.Image?.Dispose();
                     if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
+                        _cbb?.Dispose();
                         _cbb = new Bitmap(pb_noimg.Image);
                     }
                     else
@@ -957,10 +964,12 @@ namespace StickyNotes
                     {
                         toolStripTextBox1.Text = projects[0];
                         tabPage1.Text = toolStripTextBox1.Text;
+                        pb_noimg.Image?.Dispose();
                         if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                         {
                             pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                             _UploadImgPath = images[0];
+                            _cbb?.Dispose();
                             _cbb = new Bitmap(pb_noimg.Image);
                         }
                         else
@@ -1253,6 +1262,7 @@ namespace StickyNotes
                 currentID = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[0].Value);
                 memID = currentID;
                 rtb.Text = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[2].Value);
+                pb_noimg.Image?.Dispose();
                 if (!string.IsNullOrEmpty(CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)) && File.Exists(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value));
