@@ -111,9 +111,9 @@ namespace StickyNotes {
         private void pictureBoxMain_MouseDown(object sender, MouseEventArgs e) {
 
             isDrawing = true;
-            Pen pen = new Pen(toolStripButtonColor.BackColor, 2);
+            using Pen pen = new Pen(toolStripButtonColor.BackColor, 2);
             if (isCurveMode) {
-                Pen curvePen = new Pen(toolStripButtonColor.BackColor, 1);
+                using Pen curvePen = new Pen(toolStripButtonColor.BackColor, 1);
 
                 // Add the new point. The curve will have four points when
                 // the user has clicked four times.
@@ -180,7 +180,7 @@ namespace StickyNotes {
                 }
             }
             else if (isLineMode) {
-                Pen linePen = new Pen(toolStripButtonColor.BackColor, 1);
+                using Pen linePen = new Pen(toolStripButtonColor.BackColor, 1);
                 Point newPoint1 = new Point(0, 0);
                 newPoint1.X = e.X;
                 newPoint1.Y = e.Y;
@@ -215,7 +215,7 @@ namespace StickyNotes {
         private void pictureBoxMain_MouseMove(object sender, MouseEventArgs e) {
             if (isDrawing && !isCurveMode) {
                 Point point = new Point(0, 0);
-                Pen pen = new Pen(toolStripButtonColor.BackColor, 2);
+                using Pen pen = new Pen(toolStripButtonColor.BackColor, 2);
                 lastMouseX = e.X;
                 lastMouseY = e.Y;
                 point.X = e.X;
