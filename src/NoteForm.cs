@@ -398,7 +398,6 @@ namespace StickyNotes
                 }
                 toolStripTextBox1.Text = projects[0];
                 tabPage1.Text = toolStripTextBox1.Text;
-                pb_noimg.Image?.Dispose();
                 if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
@@ -499,7 +498,6 @@ namespace StickyNotes
                 {
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
-                    pb_noimg.Image?.Dispose();
                     if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
@@ -894,7 +892,6 @@ namespace StickyNotes
                     }
                     toolStripTextBox1.Text = projects[0];
                     tabPage1.Text = toolStripTextBox1.Text;
-                    pb_noimg.Image?.Dispose();
                     if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
@@ -964,7 +961,6 @@ namespace StickyNotes
                     {
                         toolStripTextBox1.Text = projects[0];
                         tabPage1.Text = toolStripTextBox1.Text;
-                        pb_noimg.Image?.Dispose();
                         if (!string.IsNullOrEmpty(images[0]) && File.Exists(imgPath + "\\" + images[0]))
                         {
                             pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
@@ -1262,7 +1258,6 @@ namespace StickyNotes
                 currentID = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[0].Value);
                 memID = currentID;
                 rtb.Text = CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[2].Value);
-                pb_noimg.Image?.Dispose();
                 if (!string.IsNullOrEmpty(CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)) && File.Exists(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value)))
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + CellValueHelper.ToText(dataGridView1.Rows[rowIndex].Cells[1].Value));
