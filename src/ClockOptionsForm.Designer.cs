@@ -4,7 +4,7 @@ namespace StickyNotes {
         private System.Windows.Forms.ToolStrip toolStrip1;
         private System.Windows.Forms.ToolStripButton toolStripButtonOpen;
         private System.Windows.Forms.ToolStripButton toolStripButtonSave;
-        private System.Windows.Forms.ToolStripButton toolStripButtonRedo;
+        private System.Windows.Forms.ToolStripButton toolStripButtonUndo;
         private System.Windows.Forms.ToolStripButton toolStripButtonUndoAll;
         private System.Windows.Forms.ToolStripButton toolStripButtonCurve;
         private System.Windows.Forms.ToolStripButton toolStripButtonLine;
@@ -47,7 +47,7 @@ namespace StickyNotes {
             toolStripButtonRotate = new System.Windows.Forms.ToolStripButton();
             toolStripButtonSave = new System.Windows.Forms.ToolStripButton();
             toolStripButtonSaveAs = new System.Windows.Forms.ToolStripButton();
-            toolStripButtonRedo = new System.Windows.Forms.ToolStripButton();
+            toolStripButtonUndo = new System.Windows.Forms.ToolStripButton();
             toolStripButtonUndoAll = new System.Windows.Forms.ToolStripButton();
             toolStripButtonColor = new System.Windows.Forms.ToolStripButton();
             toolStripButtonGrid = new System.Windows.Forms.ToolStripButton();
@@ -96,7 +96,7 @@ namespace StickyNotes {
                 new System.Windows.Forms.ToolStripItem[]
                     {
                         toolStripButtonOpen, toolStripButtonIncreaseImgSize, toolStripSeparator1, toolStripButtonDecreaseImgSize,
-                        toolStripLabel1, toolStripButtonRotate, toolStripButtonSave, toolStripButtonSaveAs, toolStripButtonRedo,
+                        toolStripLabel1, toolStripButtonRotate, toolStripButtonSave, toolStripButtonSaveAs, toolStripButtonUndo,
                         toolStripButtonUndoAll, toolStripButtonColor, toolStripButtonGrid, toolStripButtonCurve, toolStripButtonLine,
                         toolStripButtonMakeImage, toolStripTextBoxWidth, toolStripLabel2, toolStripTextBoxHeight, toolStripLabel3
                     });
@@ -142,14 +142,14 @@ namespace StickyNotes {
             toolStripButtonSaveAs.Text = StringDecoder.pd("");
             toolStripButtonSaveAs.Click += toolStripButtonSaveAs_Click;
             // 
-            // toolStripButtonRedo
+            // toolStripButtonUndo
             // 
-            toolStripButtonRedo.Image = ((System.Drawing.Image)(StickyArt.Properties.Resources.redo));
-            toolStripButtonRedo.ImageTransparentColor = System.Drawing.Color.Magenta;
-            toolStripButtonRedo.Name = StringDecoder.pd("");
-            toolStripButtonRedo.Size = new System.Drawing.Size(54, 22);
-            toolStripButtonRedo.Text = StringDecoder.pd("");
-            toolStripButtonRedo.Click += toolStripButtonRedo_Click;
+            toolStripButtonUndo.Image = ((System.Drawing.Image)(StickyArt.Properties.Resources.redo));
+            toolStripButtonUndo.ImageTransparentColor = System.Drawing.Color.Magenta;
+            toolStripButtonUndo.Name = StringDecoder.pd("");
+            toolStripButtonUndo.Size = new System.Drawing.Size(54, 22);
+            toolStripButtonUndo.Text = StringDecoder.pd("");
+            toolStripButtonUndo.Click += toolStripButtonUndo_Click;
             // 
             // toolStripButtonUndoAll
             // 

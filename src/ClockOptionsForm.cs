@@ -138,12 +138,10 @@ namespace StickyNotes {
                 mainGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                 mainGraphics.DrawArc(pen, e.X, e.Y, 1, 1, 0, 360);
 
-                int tmpPointCount = paintPoints.Count;
-
-                if (tmpPointCount >= 4 && clickCount == 4) {
+                if (paintPoints.Count >= 4 && clickCount == 4) {
                     curveCount = curveCount + 1;
                     if (Enumerable.Count(drawPath.PathData.Types) == 0
-                        || drawPath.PathData.Types[drawPath.PointCount - 1] == 1) {
+                        || drawPath.PathData.Types[drawPath.PointCount - 1] == (byte) PathPointType.Line) {
                         drawPath.AddCurve(new Point[] {
                             paintPoints[paintPoints.Count - 4], paintPoints[paintPoints.Count - 3], paintPoints[paintPoints.Count - 2],
                             paintPoints[paintPoints.Count - 1]
@@ -167,7 +165,7 @@ namespace StickyNotes {
                     }
                     return;
                 }
-                if (tmpPointCount >= 4 && clickCount == 3) {
+                if (paintPoints.Count >= 4 && clickCount == 3) {
                     Point[] pts = {
                         paintPoints[paintPoints.Count - 4], paintPoints[paintPoints.Count - 3], paintPoints[paintPoints.Count - 2],
                         paintPoints[paintPoints.Count - 1]
@@ -214,12 +212,8 @@ namespace StickyNotes {
 
         private void pictureBoxMain_MouseMove(object sender, MouseEventArgs e) {
             if (isDrawing && !isCurveMode) {
-                Point point = new Point(0, 0);
-                using Pen pen = new Pen(toolStripButtonColor.BackColor, 2);
                 lastMouseX = e.X;
                 lastMouseY = e.Y;
-                point.X = e.X;
-                point.Y = e.Y;
                 pathPointsCount++;
             }
         }
@@ -274,7 +268,7 @@ namespace StickyNotes {
             toolStripButtonGrid.AutoSize = false;
             toolStripButtonLine.AutoSize = false;
             toolStripButtonMakeImage.AutoSize = false;
-            toolStripButtonRedo.AutoSize = false;
+            toolStripButtonUndo.AutoSize = false;
             toolStripButtonSave.AutoSize = false;
             toolStripButtonUndoAll.AutoSize = false;
 
@@ -283,7 +277,7 @@ namespace StickyNotes {
             toolStripButtonGrid.Height = h;
             toolStripButtonLine.Height = h;
             toolStripButtonMakeImage.Height = h;
-            toolStripButtonRedo.Height = h;
+            toolStripButtonUndo.Height = h;
             toolStripButtonSave.Height = h;
             toolStripButtonUndoAll.Height = h;
 
@@ -486,8 +480,7 @@ namespace StickyNotes {
                 }
             }
 
-            Bitmap outImage = ImageCropper.CropImage(b);
-            return outImage;
+            return ImageCropper.CropImage(b);
         } // mask image routine          
         #endregion
 
@@ -529,12 +522,12 @@ namespace StickyNotes {
 
         // Takes off the step that ends at lastPoint (one point for a line, three for a Bezier segment)
         // and the clicked point that made it.
-        private GraphicsPath hu(GraphicsPath path, PointF lastPoint) {
+        private GraphicsPath RemoveLastStep(GraphicsPath path, PointF lastPoint) {
             paintPoints.RemoveAt(paintPoints.Count - 1);
             List<PointF> points = new List<PointF>(path.PathPoints);
             List<byte> types = new List<byte>(path.PathTypes);
             int end = points.LastIndexOf(lastPoint);
-            int start = Math.Max(0, end - ((types[end] & 7) == 3 ? 2 : 0));
+            int start = Math.Max(0, end - ((types[end] & (byte) PathPointType.PathTypeMask) == (byte) PathPointType.Bezier ? 2 : 0));
             points.RemoveRange(start, end - start + 1);
             types.RemoveRange(start, end - start + 1);
             if (points.Count < 2) {
@@ -692,9 +685,8 @@ namespace StickyNotes {
         
         #region Undo operation
 
-        private void toolStripButtonRedo_Click(object sender, EventArgs e) {
-            int iLen = paintPoints.Count;
-            if (iLen == 4 && drawPath.PathData.Types[drawPath.PointCount - 1] == 3) {
+        private void toolStripButtonUndo_Click(object sender, EventArgs e) {
+            if (paintPoints.Count == 4 && drawPath.PathData.Types[drawPath.PointCount - 1] == (byte) PathPointType.Bezier) {
                 clickCount = 0;
                 paintPoints.Clear();
                 drawPath.Reset();
@@ -708,7 +700,7 @@ namespace StickyNotes {
             }
             else if (drawPath != null && drawPath.PointCount != 0) {
                 clickCount = 0;
-                drawPath = hu(drawPath, drawPath.GetLastPoint());
+                drawPath = RemoveLastStep(drawPath, drawPath.GetLastPoint());
                 pictureBoxMain.Refresh();
                 if (drawPath != null) {
                     mainGraphics.DrawPath(new Pen(toolStripButtonColor.BackColor, 1), drawPath);
@@ -743,7 +735,7 @@ namespace StickyNotes {
                 if (index != path.PointCount - 1 && path.PathData.Points[index] != path.PathData.Points[index + 1]) {
                     bool redundant = index > 0
                                      && path.PathData.Types[index - 1] == path.PathData.Types[index + 1]
-                                     && path.PathData.Types[index] == 0;
+                                     && path.PathData.Types[index] == (byte) PathPointType.Start;
                     if (!redundant) {
                         points.Add(path.PathData.Points[index]);
                         types.Add(path.PathData.Types[index]);
@@ -840,7 +832,6 @@ namespace StickyNotes {
         private bool IsImageFile(string fileName) {
             try {
                 using (Image img = Image.FromFile(fileName)) {
-                    ImageFormat fmt = img.RawFormat;
                     return true;
                 }
             } catch (Exception) {
@@ -902,7 +893,7 @@ namespace StickyNotes {
                 rotationCount++;
 
                 float ratio = (float) rotated.Width/(float) rotated.Height;
-                string newHeight = Math.Round((double) (pictureBoxMain.Width/ratio)).ToString();
+                string newHeight = Math.Round(pictureBoxMain.Width/ratio).ToString();
 
                 rotated = StretchImage(rotated, pictureBoxMain.Width, int.Parse(newHeight));
                 RefreshPanel();
@@ -945,7 +936,7 @@ namespace StickyNotes {
         private void toolStripTextBoxWidth_MouseLeave(object sender, EventArgs e) {
             int width;
             if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxWidth.Text, out width) && width > 0) {
-                toolStripTextBoxHeight.Text = Math.Round((double) (width/madeImageRatio)).ToString();
+                toolStripTextBoxHeight.Text = Math.Round(width/madeImageRatio).ToString();
 
                 Bitmap resized = StretchImage(madeImage, width, int.Parse(toolStripTextBoxHeight.Text));
                 pictureBoxCopy.Image = resized;
@@ -956,7 +947,7 @@ namespace StickyNotes {
         private void toolStripTextBoxHeight_MouseLeave(object sender, EventArgs e) {
             int height;
             if (madeImageRatio != 0 && int.TryParse(toolStripTextBoxHeight.Text, out height) && height > 0) {
-                toolStripTextBoxWidth.Text = Math.Round((double) (height*madeImageRatio)).ToString();
+                toolStripTextBoxWidth.Text = Math.Round(height*madeImageRatio).ToString();
 
                 Bitmap resized = StretchImage(madeImage, int.Parse(toolStripTextBoxWidth.Text), height);
                 pictureBoxCopy.Image = resized;

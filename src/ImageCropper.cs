@@ -9,11 +9,8 @@ namespace StickyNotes
             System.Nullable<System.Drawing.Color> background = FindBackgroundColor(source);
             if (background != null)
             {
-                System.Drawing.Point[] found = FindContentBounds(source, (System.Drawing.Color)background);
-                System.Drawing.Point[] bounds;
-                bounds = found;
-                System.Drawing.Point bottomRight = bounds[1];
-                int width = (bottomRight.X - bounds[0].X) + 1;
+                System.Drawing.Point[] bounds = FindContentBounds(source, (System.Drawing.Color)background);
+                int width = (bounds[1].X - bounds[0].X) + 1;
                 int height = (bounds[1].Y - bounds[0].Y) + 1;
                 Bitmap cropped = new System.Drawing.Bitmap(width, height);
                 System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(cropped);

@@ -191,7 +191,7 @@ namespace StickyArt.Tests
             App.Run((notes, cutter) =>
             {
                 PasteAndCut(cutter, "toolStripButtonLine");
-                Click(cutter, "toolStripButtonRedo");
+                Click(cutter, "toolStripButtonUndo");
                 GraphicsPath path = App.Get<GraphicsPath>(cutter, "drawPath");
                 Assert.Equal(new PointF[] { Diamond[0], Diamond[1], Diamond[2] }, path.PathPoints);
 

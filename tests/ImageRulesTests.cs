@@ -32,15 +32,15 @@ namespace StickyArt.Tests
             }
         }
 
-        // Calls hu on a form whose paintPoints hold the clicks that drew the path; hu takes off the last click too.
+        // Calls RemoveLastStep on a form whose paintPoints hold the clicks that drew the path; it takes off the last click too.
         private static GraphicsPath Undo(GraphicsPath path, params Point[] clicks)
         {
-            MethodInfo hu = typeof(ClockOptionsForm).GetMethod("hu", BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo removeLastStep = typeof(ClockOptionsForm).GetMethod("RemoveLastStep", BindingFlags.Instance | BindingFlags.NonPublic);
             using (ClockOptionsForm cutter = new ClockOptionsForm())
             {
                 List<Point> paintPoints = App.Get<List<Point>>(cutter, "paintPoints");
                 paintPoints.AddRange(clicks);
-                GraphicsPath left = (GraphicsPath)hu.Invoke(cutter, new object[] { path, path.GetLastPoint() });
+                GraphicsPath left = (GraphicsPath)removeLastStep.Invoke(cutter, new object[] { path, path.GetLastPoint() });
                 Assert.Equal(clicks.Take(clicks.Length - 1), paintPoints);
                 return left;
             }
