@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Drawing;
 using System.IO;
-using System.Drawing.Imaging;
 using System.Data.SqlServerCe;
 
 
@@ -42,12 +41,12 @@ namespace StickyNotes
         private RecordStore sticky = new RecordStore();
 
         int pnRowCount = 0;
-        int memorialID = 1;
+        int newMemID = 1;
         private BindingSource bs1 = new BindingSource();
         private string _UploadImgPath = "";
         private Bitmap _cbb; // Picture clipboard 
-        private Dictionary<int, string> KeyDic = new Dictionary<int, string>();
-        private Dictionary<int, string> KeyDic2 = new Dictionary<int, string>();
+        private Dictionary<int, string> memoById = new Dictionary<int, string>();
+        private Dictionary<int, string> projectById = new Dictionary<int, string>();
         private bool imageEdited;
         private bool imageReplaced;
         private bool memoChanged;
@@ -354,7 +353,6 @@ namespace StickyNotes
             {
                 using (Image image = Image.FromFile(path))
                 {
-                    ImageFormat format = image.RawFormat;
                     return true;
                 }
             }
@@ -379,7 +377,7 @@ namespace StickyNotes
             List<string> dates = new List<string>();
             RecordStore store = new RecordStore();
             sticky.LoadMaxId();
-            if (KeyDic.Count != 0 || KeyDic2.Count != 0)
+            if (memoById.Count != 0 || projectById.Count != 0)
             {
                 CheckChanges();
             }
@@ -418,13 +416,13 @@ namespace StickyNotes
                 {
                     rtb.Text = "";
                 }
-                if (!KeyDic.ContainsKey(int.Parse(currentID)))
+                if (!memoById.ContainsKey(int.Parse(currentID)))
                 {
-                    KeyDic.Add(int.Parse(currentID), memos[0].ToString());
+                    memoById.Add(int.Parse(currentID), memos[0]);
                 }
-                if (!KeyDic2.ContainsKey(int.Parse(currentID)))
+                if (!projectById.ContainsKey(int.Parse(currentID)))
                 {
-                    KeyDic2.Add(int.Parse(currentID), projects[0].ToString());
+                    projectById.Add(int.Parse(currentID), projects[0]);
                 }
                 return;
             }
@@ -435,11 +433,11 @@ namespace StickyNotes
                 return;
             }
 
-            DialogResult result = MessageBox.Show("" + memID.ToString() + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
+            DialogResult result = MessageBox.Show("" + memID + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
             if (result == DialogResult.OK)
             {
-                KeyDic.Clear();
-                KeyDic2.Clear();
+                memoById.Clear();
+                projectById.Clear();
                 SaveRecord(memID);
                 if (projectChanged)
                 {
@@ -478,8 +476,8 @@ namespace StickyNotes
             }
             else if (result == DialogResult.Cancel)
             {
-                KeyDic.Clear();
-                KeyDic2.Clear();
+                memoById.Clear();
+                projectById.Clear();
                 memoChanged = false;
                 imageEdited = false;
                 imageReplaced = false;
@@ -529,18 +527,18 @@ namespace StickyNotes
         private void SavePendingChanges()
         {
             sticky.LoadMaxId();
-            if (KeyDic.Count != 0 || KeyDic2.Count != 0)
+            if (memoById.Count != 0 || projectById.Count != 0)
             {
                 CheckChanges();
             }
 
             if (memoChanged || (imageEdited && imageReplaced) || projectChanged)
             {
-                DialogResult result = MessageBox.Show("" + memID.ToString() + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
+                DialogResult result = MessageBox.Show("" + memID + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
                 if (result == DialogResult.OK)
                 {
-                    KeyDic.Clear();
-                    KeyDic2.Clear();
+                    memoById.Clear();
+                    projectById.Clear();
                     SaveRecord(memID);
                     if (projectChanged)
                     {
@@ -585,8 +583,8 @@ namespace StickyNotes
                 }
                 else if (result == DialogResult.Cancel)
                 {
-                    KeyDic.Clear();
-                    KeyDic2.Clear();
+                    memoById.Clear();
+                    projectById.Clear();
                     memoChanged = false;
                     imageEdited = false;
                     imageReplaced = false;
@@ -596,8 +594,8 @@ namespace StickyNotes
                 return;
             }
 
-            KeyDic.Clear();
-            KeyDic2.Clear();
+            memoById.Clear();
+            projectById.Clear();
             memoChanged = false;
             imageEdited = false;
             imageReplaced = false;
@@ -624,18 +622,18 @@ namespace StickyNotes
                 {
                     return;
                 }
-                if (KeyDic.ContainsKey(int.Parse(currentID)) && KeyDic[int.Parse(currentID)] != memos[0])
+                if (memoById.ContainsKey(int.Parse(currentID)) && memoById[int.Parse(currentID)] != memos[0])
                 {
                     memoChanged = true;
                 }
-                if (KeyDic2.ContainsKey(int.Parse(currentID)) && KeyDic2[int.Parse(currentID)] != projects[0] && !string.IsNullOrEmpty(projects[0]))
+                if (projectById.ContainsKey(int.Parse(currentID)) && projectById[int.Parse(currentID)] != projects[0] && !string.IsNullOrEmpty(projects[0]))
                 {
                     projectChanged = true;
                 }
             }
             else
             {
-                if (KeyDic.ContainsKey(int.Parse(currentID)) && !string.IsNullOrEmpty(KeyDic[int.Parse(currentID)]))
+                if (memoById.ContainsKey(int.Parse(currentID)) && !string.IsNullOrEmpty(memoById[int.Parse(currentID)]))
                 {
                     memoChanged = true;
                 }
@@ -706,7 +704,7 @@ namespace StickyNotes
             }
             imageEdited = false;
             imageReplaced = false;
-            memorialID = 1;
+            newMemID = 1;
             _UploadImgPath = "";
             memoChanged = false;
             projectChanged = false;
@@ -776,7 +774,7 @@ namespace StickyNotes
             }
             imageEdited = false;
             imageReplaced = false;
-            memorialID = 1;
+            newMemID = 1;
             _UploadImgPath = "";
             memoChanged = false;
             projectChanged = false;
@@ -818,7 +816,7 @@ namespace StickyNotes
                 }
                 else
                 {
-                    memorialID = maxId + 1;
+                    newMemID = maxId + 1;
                     NoteRecord record = new NoteRecord((maxId + 1).ToString(), "", "", "", dateNow.Value.ToShortDateString(), false);
                     bs1.Add(record);
                 }
@@ -833,17 +831,17 @@ namespace StickyNotes
             {
                 return;
             }
-            if (!KeyDic.ContainsKey(int.Parse(currentID)))
+            if (!memoById.ContainsKey(int.Parse(currentID)))
             {
-                KeyDic.Add(int.Parse(currentID), rtb.Text);
+                memoById.Add(int.Parse(currentID), rtb.Text);
             }
             else
             {
-                KeyDic[int.Parse(currentID)] = rtb.Text;
+                memoById[int.Parse(currentID)] = rtb.Text;
             }
-            if (!KeyDic2.ContainsKey(int.Parse(currentID)))
+            if (!projectById.ContainsKey(int.Parse(currentID)))
             {
-                KeyDic2.Add(int.Parse(currentID), tabPage1.Text);
+                projectById.Add(int.Parse(currentID), tabPage1.Text);
             }
         }
 
@@ -872,7 +870,7 @@ namespace StickyNotes
             sticky.LoadMaxId();
             foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
             {
-                if (KeyDic.Count != 0 || KeyDic2.Count != 0)
+                if (memoById.Count != 0 || projectById.Count != 0)
                 {
                     CheckChanges();
                 }
@@ -912,22 +910,22 @@ namespace StickyNotes
                     {
                         rtb.Text = "";
                     }
-                    if (!KeyDic.ContainsKey(int.Parse(currentID)))
+                    if (!memoById.ContainsKey(int.Parse(currentID)))
                     {
-                        KeyDic.Add(int.Parse(currentID), memos[0].ToString());
+                        memoById.Add(int.Parse(currentID), memos[0]);
                     }
-                    if (!KeyDic2.ContainsKey(int.Parse(currentID)))
+                    if (!projectById.ContainsKey(int.Parse(currentID)))
                     {
-                        KeyDic2.Add(int.Parse(currentID), projects[0].ToString());
+                        projectById.Add(int.Parse(currentID), projects[0]);
                     }
                     continue;
                 }
 
-                DialogResult result = MessageBox.Show("" + memID.ToString() + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
+                DialogResult result = MessageBox.Show("" + memID + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
                 if (result == DialogResult.OK)
                 {
-                    KeyDic.Clear();
-                    KeyDic2.Clear();
+                    memoById.Clear();
+                    projectById.Clear();
                     ClearGrid();
                     SaveRecord(memID);
                     if (projectChanged)
@@ -941,8 +939,8 @@ namespace StickyNotes
                 }
                 else if (result == DialogResult.Cancel)
                 {
-                    KeyDic.Clear();
-                    KeyDic2.Clear();
+                    memoById.Clear();
+                    projectById.Clear();
                     memoChanged = false;
                     imageEdited = false;
                     imageReplaced = false;
@@ -1018,7 +1016,7 @@ namespace StickyNotes
 
         private void Btn_newwrite_Click(object sender, EventArgs e)
         {
-            if (dataGridView1.RowCount != 0 && (KeyDic.Count != 0 || KeyDic2.Count != 0))
+            if (dataGridView1.RowCount != 0 && (memoById.Count != 0 || projectById.Count != 0))
             {
                 CheckChanges();
             }
@@ -1037,14 +1035,14 @@ namespace StickyNotes
 
             addingNew = true;
             sticky.LoadMaxId();
-            if (sticky.MaxID + 1 != memorialID
-                || (!KeyDic2.ContainsKey(memorialID)
-                    && !KeyDic.ContainsKey(memorialID)
-                    && dataGridView1.Rows[Math.Max(0, dataGridView1.CurrentCellAddress.Y)].Cells[0].Value.ToString() != memorialID.ToString()))
+            if (sticky.MaxID + 1 != newMemID
+                || (!projectById.ContainsKey(newMemID)
+                    && !memoById.ContainsKey(newMemID)
+                    && dataGridView1.Rows[Math.Max(0, dataGridView1.CurrentCellAddress.Y)].Cells[0].Value.ToString() != newMemID.ToString()))
             {
                 pb_noimg.Image = null;
                 _UploadImgPath = "";
-                memorialID = sticky.MaxID + 1;
+                newMemID = sticky.MaxID + 1;
                 NoteRecord record = new NoteRecord((sticky.MaxID + 1).ToString(), "", "", "", DateTime.Now.ToShortDateString(), false);
                 bs1.Add(record);
                 dataGridView1.Refresh();
@@ -1055,7 +1053,7 @@ namespace StickyNotes
                 catch
                 {
                 }
-                memID = memorialID.ToString();
+                memID = newMemID.ToString();
                 if (string.IsNullOrEmpty(cb_chose.Text))
                 {
                     toolStripTextBox1.Text = "";
@@ -1065,13 +1063,13 @@ namespace StickyNotes
                     toolStripTextBox1.Text = cb_chose.Text;
                 }
                 tabPage1.Text = toolStripTextBox1.Text;
-                if (!KeyDic2.ContainsKey(memorialID))
+                if (!projectById.ContainsKey(newMemID))
                 {
-                    KeyDic2.Add(memorialID, toolStripTextBox1.Text);
+                    projectById.Add(newMemID, toolStripTextBox1.Text);
                 }
-                if (!KeyDic.ContainsKey(memorialID))
+                if (!memoById.ContainsKey(newMemID))
                 {
-                    KeyDic.Add(memorialID, rtb.Text);
+                    memoById.Add(newMemID, rtb.Text);
                 }
                 addingNew = false;
             }
@@ -1106,18 +1104,18 @@ namespace StickyNotes
 
         private void NoteForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (KeyDic.Count != 0 || KeyDic2.Count != 0)
+            if (memoById.Count != 0 || projectById.Count != 0)
             {
                 CheckChanges();
             }
             if ((memoChanged || imageEdited || projectChanged) && !string.IsNullOrEmpty(memID))
             {
-                DialogResult result = MessageBox.Show("" + memID.ToString() + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
+                DialogResult result = MessageBox.Show("" + memID + "", StringDecoder.Decode("IŦɯͮ"), MessageBoxButtons.OKCancel);
                 if (result == DialogResult.OK)
                 {
                     SaveRecord(memID);
-                    KeyDic.Clear();
-                    KeyDic2.Clear();
+                    memoById.Clear();
+                    projectById.Clear();
                     memoChanged = false;
                     projectChanged = false;
                     imageEdited = false;
@@ -1174,22 +1172,22 @@ namespace StickyNotes
             // Under Mono the deferred SelectionChanged comes after the reload below, so a pending edit is asked about here.
             SavePendingChanges();
             this.Text = dateNow.Value.ToShortDateString() + StringDecoder.Decode("(ŉɦͯѮ");
-            memorialID = 0;
+            newMemID = 0;
             ClearGrid();
             dataGridView1.Refresh();
             LoadGrid();
             if (dateNow.Value.ToShortDateString() == DateTime.Today.ToShortDateString())
             {
-                KeyDic.Clear();
-                KeyDic2.Clear();
+                memoById.Clear();
+                projectById.Clear();
                 ClearGrid();
                 dataGridView1.Refresh();
                 LoadGrid();
             }
             else
             {
-                KeyDic.Clear();
-                KeyDic2.Clear();
+                memoById.Clear();
+                projectById.Clear();
                 ClearGrid();
                 dataGridView1.Refresh();
                 LoadGrid();
@@ -1207,10 +1205,10 @@ namespace StickyNotes
 
         private void ToolStripTextBox1_TextChanged(object sender, EventArgs e)
         {
-            KeyDic2.Clear();
+            projectById.Clear();
             if (!string.IsNullOrEmpty(currentID))
             {
-                KeyDic2.Add(int.Parse(currentID), toolStripTextBox1.Text);
+                projectById.Add(int.Parse(currentID), toolStripTextBox1.Text);
             }
         }
 
@@ -1230,7 +1228,7 @@ namespace StickyNotes
 
         private void Cb_chose_SelectedValueChanged(object sender, EventArgs e)
         {
-            memorialID = 0;
+            newMemID = 0;
             if (cb_chose.Text != toolStripTextBox1.Text)
             {
                 projectFilter = true;
@@ -1296,7 +1294,7 @@ namespace StickyNotes
             List<string> projects = new List<string>();
             List<string> dates = new List<string>();
             RecordStore store = new RecordStore();
-            store.LoadRecordsByIdentifier(project, ids, images, memos, projects, dates);
+            store.LoadRecordsByProject(project, ids, images, memos, projects, dates);
             for (int i = 0; i < ids.Count; i++)
             {
                 NoteRecord record = new NoteRecord(ids[i], images[i], memos[i], projects[i], dates[i], false);
@@ -1329,7 +1327,7 @@ namespace StickyNotes
 
         private void Btn_bwrite_Click(object sender, EventArgs e)
         {
-            if (dataGridView1.RowCount != 0 && (KeyDic.Count != 0 || KeyDic2.Count != 0))
+            if (dataGridView1.RowCount != 0 && (memoById.Count != 0 || projectById.Count != 0))
             {
                 CheckChanges();
             }
@@ -1352,7 +1350,7 @@ namespace StickyNotes
             }
             else
             {
-                memorialID = 0;
+                newMemID = 0;
                 ClearGrid();
                 dataGridView1.Refresh();
                 SearchByDateAndProject(dateNow.Value.ToShortDateString(), cb_chose.Text);

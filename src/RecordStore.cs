@@ -289,7 +289,7 @@ namespace StickyNotes
             }
         }
 
-        public void DeleteRecord(String Projects)
+        public void DeleteRecord(String id)
         {
             String SQL = "delete from Tb_Img where id = @Project";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);
@@ -297,13 +297,13 @@ namespace StickyNotes
             {
                 Conn.Open();
                 SqlCeCommand Cmd = new SqlCeCommand(SQL, Conn);
-                Cmd.Parameters.Add("@Project", Projects);
+                Cmd.Parameters.Add("@Project", id);
                 Cmd.ExecuteNonQuery();
                 Conn.Close();
             }
             catch (Exception ex)
             {
-                MessageBox.Show("아이템 " + Projects + "삭제실패: " + ex.Message);
+                MessageBox.Show("아이템 " + id + "삭제실패: " + ex.Message);
             }
         }
 
@@ -332,7 +332,7 @@ namespace StickyNotes
             }
         }
 
-        public void LoadRecordsByIdentifier(String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
+        public void LoadRecordsByProject(String Projects, System.Collections.Generic.List<string> fdtid, System.Collections.Generic.List<string> fdtpath, System.Collections.Generic.List<string> fdtcontent, System.Collections.Generic.List<string> fdtprojectlist, System.Collections.Generic.List<string> fdtdate)
         {
             String SQL = "select * from Tb_Img where Projects = @Project order by ID";
             SqlCeConnection Conn = new SqlCeConnection(connectionString);

@@ -33,7 +33,7 @@ namespace StickyArt.Tests
         private static List<string>[] Notes(string project)
         {
             List<string>[] lists = Enumerable.Range(0, 5).Select(i => new List<string>()).ToArray();
-            new RecordStore().LoadRecordsByIdentifier(project, lists[0], lists[1], lists[2], lists[3], lists[4]);
+            new RecordStore().LoadRecordsByProject(project, lists[0], lists[1], lists[2], lists[3], lists[4]);
             return lists;
         }
 

@@ -22,7 +22,7 @@ namespace StickyArt.Tests
                 {
                     (s, i, p, m, j, d) => s.LoadRecordsByKey("garden", i, p, m, j, d),
                     (s, i, p, m, j, d) => s.LoadRecordsByKeyFallback("garden", i, p, m, j, d),
-                    (s, i, p, m, j, d) => s.LoadRecordsByIdentifier("garden", i, p, m, j, d),
+                    (s, i, p, m, j, d) => s.LoadRecordsByProject("garden", i, p, m, j, d),
                     (s, i, p, m, j, d) => s.SearchRecords("memo", "garden", i, p, m, j, d),
                     (s, i, p, m, j, d) => s.LoadRecordById("3", i, p, m, j, d),
                 };
@@ -48,7 +48,7 @@ namespace StickyArt.Tests
                 NoteFormTests.Note("c", "garden", "");
                 new RecordStore().DeleteRecord("2");
                 List<string> ids = new List<string>();
-                new RecordStore().LoadRecordsByIdentifier("garden", ids, new List<string>(), new List<string>(), new List<string>(), new List<string>());
+                new RecordStore().LoadRecordsByProject("garden", ids, new List<string>(), new List<string>(), new List<string>(), new List<string>());
                 Assert.Equal(new[] { "1", "3" }, ids);
             });
         }
