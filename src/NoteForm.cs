@@ -400,8 +400,6 @@ namespace StickyNotes
                 {
                     pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                     _UploadImgPath = images[0];
-                    _cbb?.Dispose();
-                    _cbb = new Bitmap(pb_noimg.Image);
                 }
                 else
                 {
@@ -500,8 +498,6 @@ namespace StickyNotes
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
-                        _cbb?.Dispose();
-                        _cbb = new Bitmap(pb_noimg.Image);
                     }
                     else
                     {
@@ -894,8 +890,6 @@ namespace StickyNotes
                     {
                         pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                         _UploadImgPath = images[0];
-                        _cbb?.Dispose();
-                        _cbb = new Bitmap(pb_noimg.Image);
                     }
                     else
                     {
@@ -963,8 +957,6 @@ namespace StickyNotes
                         {
                             pb_noimg.Image = Image.FromFile(imgPath + "\\" + images[0]);
                             _UploadImgPath = images[0];
-                            _cbb?.Dispose();
-                            _cbb = new Bitmap(pb_noimg.Image);
                         }
                         else
                         {
